@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class explosionScript : MonoBehaviour {
+
+    private void DestroyGameObject()
+    {
+        SimplePool.Despawn(gameObject);
+    }
+}
