@@ -539,7 +539,7 @@ public class BossManager_1 : MonoBehaviour
 	{
 		switch (s)
 		{
-			case TankEnemyMoveToPoint.StateMove.STOP:
+			case TankEnemyMoveToPoint.StateMove.IDLE:
 				RandomStateMove();
 				break;
 			default:

@@ -28,7 +28,7 @@ public class BossStatsScript : EnemyStatsScript
 			{
 				this.OnBurning();
 			}
-			m_burning.SetPlayFire(value: true);
+			m_burning.SetPlayFire(true);
 		}
 		if (m_health <= 0f)
 		{

@@ -20,7 +20,7 @@ public class EnemyCreator : MonoBehaviour {
     public int m_speed = -1;
     private GameObject m_level;
     private Transform m_layer_enemy;
-    public TankEnemyAI.StateTank m_state_tank = TankEnemyAI.StateTank.NORMAL;
+    public TankEnemyAI.StateTank m_state_tank = TankEnemyAI.StateTank.MOVE_WAYPOINTS;
     public int m_damage = 0;
     EnemyStatsScript m_enemy_stats;
     TankEnemyAI m_tank_enemy_ai;

@@ -72,7 +72,7 @@ public class MoveRandomState : MonoBehaviour
     {
         switch (s)
         {
-            case TankEnemyMoveToPoint.StateMove.MOVE_TO_END:
+            case TankEnemyMoveToPoint.StateMove.IDLE:
                 m_is_moved = false;
                 break;
         }

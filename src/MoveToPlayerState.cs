@@ -58,7 +58,7 @@ public class MoveToPlayerState : MonoBehaviour
     {
         switch (s)
         {
-            case TankEnemyMoveToPoint.StateMove.MOVE_TO_END:
+            case TankEnemyMoveToPoint.StateMove.IDLE:
                 m_state_move_to_player = StateMoveToPlayer.FIND_PLAYER;
                 break;
         }

@@ -191,7 +191,7 @@ public class MoveToWayPointsState : MonoBehaviour
     {
         switch (s)
         {
-            case TankEnemyMoveToPoint.StateMove.MOVE_TO_END:
+            case TankEnemyMoveToPoint.StateMove.IDLE:
                 m_state_move_way_points = m_next_state_move_way_points;
                 break;
         }

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class NextLoadScene : MonoBehaviour
+{
+    public string NextScene;
+    public string PrevScene;
+}
