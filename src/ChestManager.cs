@@ -69,7 +69,7 @@ public class ChestManager : MonoBehaviour
 				msText += ( ((int) msRemaining) / 60).ToString("00") + ":";
 				
 				// Writes the seconds
-				msText += (msRemaining % 60).ToString("00");
+				msText += (((int)msRemaining) % 60).ToString("00");
 				
 				m_text_time.text = msText;
 			}
