@@ -43,7 +43,7 @@ public class BossSmallTurret : MonoBehaviour
 		while (ElapsedTime < TotalTime)
 		{
 			ElapsedTime += Time.deltaTime;
-			base.transform.Rotate(Vector3.forward * m_speed_rot * Time.deltaTime);
+			base.transform.Rotate(rot_dir * m_speed_rot * Time.deltaTime);
 			Shoot();
 			yield return null;
 		}
