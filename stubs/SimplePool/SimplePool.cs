@@ -26,7 +26,7 @@ public static class SimplePool
             list.RemoveAll(o => o == null);
             obj = list.Find(o => !o.activeSelf);
         }
-        if (obj == null) obj = Make(prefab, null);
+        if (obj == null) obj = Make(prefab, null, position, rotation);
         obj.transform.position = position;
         obj.transform.rotation = rotation;
         obj.SetActive(true);
@@ -39,9 +39,9 @@ public static class SimplePool
         else Object.Destroy(obj);
     }
 
-    static GameObject Make(GameObject prefab, Transform parent)
+    static GameObject Make(GameObject prefab, Transform parent, Vector3? position = null, Quaternion rotation = default)
     {
-        GameObject obj = Object.Instantiate(prefab, parent);
+        GameObject obj = position.HasValue ? Object.Instantiate(prefab, position.Value, rotation) : Object.Instantiate(prefab, parent);
         if (!s_pools.TryGetValue(prefab, out List<GameObject> list)) s_pools[prefab] = list = new List<GameObject>();
         list.Add(obj);
         s_pooled.Add(obj);
