@@ -106,7 +106,7 @@ public class NextScene : AbstractPanel
 
     void go_to_end_game()
     {
-               
+        SceneManager.LoadScene("congratulation");
     }
     
     //

@@ -346,9 +346,23 @@ public class LevelFlowTests : GameTest
         Tick(100);
         Assert.Equal(want, new[] { over.m_text_score.text, over.m_text_total_score.text, over.m_text_gold.text, over.m_text_total_gold.text });
         Assert.Equal("Fail_1", Music);
+    }
+
+    [Fact]
+    public void NextScene_ReplayEscape_AndNextAfterLastLevelOpensCongratulation()
+    {
+        Constants.set_last_scene("level_14");
+        NextScene next = NextLevelScreen();
+        Click(next.gameObject, "PanelNextLevel/ButtonReplay");
+        Tick(60);
+        Assert.Equal("level_14", Scene);
+        NextLevelScreen();
+        EngineHost.PressKey(KeyCode.Escape);
+        Tick(60);
+        Assert.Equal("menu", Scene);
 
         GameObject congratulation = null;
-        EngineHost.Build(() =>
+        EngineHost.RegisterScene("congratulation", () =>
         {
             congratulation = Go("Congratulation");
             At<Image>(congratulation, "ImageFade");
@@ -356,26 +370,11 @@ public class LevelFlowTests : GameTest
             At<Button>(congratulation, "ButtonBack");
             congratulation.AddComponent<Congratulation>();
         });
-        Tick(100);
+        Click(NextLevelScreen().gameObject, "PanelNextLevel/ButtonNext");
+        Tick(200);
+        Assert.Equal("congratulation", Scene);
         Assert.Equal("Monolith", Music);
         Click(congratulation, "ButtonBack");
-        Tick(60);
-        Assert.Equal("menu", Scene);
-    }
-
-    [Fact]
-    public void NextScene_LastLevelStays_ReplayAndEscape()
-    {
-        Constants.set_last_scene("level_14");
-        NextScene next = NextLevelScreen();
-        Click(next.gameObject, "PanelNextLevel/ButtonNext");
-        Tick(60);
-        Assert.Equal("next_level", Scene);
-        Click(next.gameObject, "PanelNextLevel/ButtonReplay");
-        Tick(60);
-        Assert.Equal("level_14", Scene);
-        NextLevelScreen();
-        EngineHost.PressKey(KeyCode.Escape);
         Tick(60);
         Assert.Equal("menu", Scene);
     }
