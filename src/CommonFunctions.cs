@@ -6,6 +6,7 @@
  * a DamageScript, which applies resistances and notifies health. The single-body helpers apply the
  * same push to one given Rigidbody2D without any overlap query.
  */
+using System.Collections.Generic;
 using UnityEngine;
 
 
@@ -20,10 +21,12 @@ public static class CommonFunctions
     {
         {
             Collider2D[] colliders = Physics2D.OverlapCircleAll(new Vector2(explosionPosition.x, explosionPosition.y), explosionRadius);
+            HashSet<GameObject> hit_objects = new HashSet<GameObject>();
             foreach (Collider2D collider in colliders)
             {
-                // Trigger colliders are skipped, so sensor zones are neither pushed nor damaged.
-                if (collider.isTrigger)
+                // Trigger colliders are skipped, so sensor zones are neither pushed nor damaged, and
+                // an object with several solid colliders is pushed and damaged once.
+                if (collider.isTrigger || !hit_objects.Add(collider.gameObject))
                     continue;
 
                 // explosion direction and power modify
@@ -61,9 +64,10 @@ public static class CommonFunctions
     public static void ExplosionForceALL(float explosionForce, Vector3 explosionPosition, float explosionRadius)
     {
         Collider2D[] colliders = Physics2D.OverlapCircleAll(new Vector2(explosionPosition.x, explosionPosition.y), explosionRadius);
+        HashSet<GameObject> hit_objects = new HashSet<GameObject>();
         foreach (Collider2D collider in colliders)
         {
-            if (collider.isTrigger)
+            if (collider.isTrigger || !hit_objects.Add(collider.gameObject))
                 continue;
 
             // explosion force
@@ -99,6 +103,8 @@ public static class CommonFunctions
     {
         Vector2 dir = (Vector2)(body.transform.position - explosionPosition);
         float wearoff = 1 - (dir.magnitude / explosionRadius);
+        if (wearoff <= 0.0f)
+            wearoff = 0.0f;
 
         Vector3 baseForce = (Vector3)(dir.normalized * explosionForce * wearoff);
         body.AddForce(baseForce);

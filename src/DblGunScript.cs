@@ -88,9 +88,8 @@ public class DblGunScript : AbstractGunScript
                 GameObject exhaust = SimplePool.Spawn(AnimExhaust, transform.position, transform.rotation);
                 exhaust.transform.parent = transform;
                 // The exhaust moves the opposite way, behind the gun, scaled by
-                // m_distance_exhaust; its offset uses AnimFireShoot's scale with the exhaust's own
-                // bounds.
-                exhaust.transform.position -= transform.up * ((transform.localScale.y * m_bounds_gun.extents.y) + (AnimFireShoot.transform.localScale.y * m_bound_exhaust.extents.y)) * m_distance_exhaust;
+                // m_distance_exhaust; its offset uses the exhaust's own scale and bounds.
+                exhaust.transform.position -= transform.up * ((transform.localScale.y * m_bounds_gun.extents.y) + (AnimExhaust.transform.localScale.y * m_bound_exhaust.extents.y)) * m_distance_exhaust;
                 exhaust.transform.position += transform.right * m_distance_between_gun;
             }
         }
@@ -121,7 +120,7 @@ public class DblGunScript : AbstractGunScript
         {
             GameObject exhaust = SimplePool.Spawn(AnimExhaust, transform.position, transform.rotation);
             exhaust.transform.parent = transform;
-            exhaust.transform.position -= transform.up * ((transform.localScale.y * m_bounds_gun.extents.y) + (AnimFireShoot.transform.localScale.y * m_bound_exhaust.extents.y)) * m_distance_exhaust;
+            exhaust.transform.position -= transform.up * ((transform.localScale.y * m_bounds_gun.extents.y) + (AnimExhaust.transform.localScale.y * m_bound_exhaust.extents.y)) * m_distance_exhaust;
             exhaust.transform.position -= transform.right * m_distance_between_gun;
         }
     }

@@ -61,6 +61,8 @@ public class EffectSystem : MonoBehaviour {
     private bool m_is_debuff_fire;
     private bool m_is_debuff_ice;
     private bool m_is_debuff_acid;
+    private bool m_is_buff_speed;
+    private bool m_is_buff_shooting_rate;
 
     // UNITY FUNCTION
 
@@ -92,6 +94,8 @@ public class EffectSystem : MonoBehaviour {
         m_is_debuff_fire = false;
         m_is_debuff_ice = false;
         m_is_debuff_acid = false;
+        m_is_buff_speed = false;
+        m_is_buff_shooting_rate = false;
 
         Messenger.Broadcast("ClearAllEffect");
 
@@ -168,18 +172,24 @@ public class EffectSystem : MonoBehaviour {
             case buff_effect.RESSIST_ALL_2X :
             {
                 StopCoroutine("ResistAll2x");
+                StopCoroutine("ResistAll_40");
+                StopCoroutine("ResistAll_80");
                 StartCoroutine("ResistAll2x");
                 break;
             }
             case buff_effect.RESSITS_ALL_40 :
             {
                 StopCoroutine("ResistAll_40");
+                StopCoroutine("ResistAll2x");
+                StopCoroutine("ResistAll_80");
                 StartCoroutine("ResistAll_40");
                 break;
             }
             case buff_effect.RESSITS_ALL_80 :
             {
                 StopCoroutine("ResistAll_80");
+                StopCoroutine("ResistAll2x");
+                StopCoroutine("ResistAll_40");
                 StartCoroutine("ResistAll_80");
                 break;
             }
@@ -264,6 +274,7 @@ public class EffectSystem : MonoBehaviour {
 
     IEnumerator Speed2xBuff()
     {
+        m_is_buff_speed = true;
         m_tank_controller_script.BaseSpeed = m_tank_controller_script.buffSpeed * 2;
         m_tank_controller_script.BaseRotation = m_tank_controller_script.buffRotation * 2;
 
@@ -273,8 +284,9 @@ public class EffectSystem : MonoBehaviour {
 
         Messenger<buff_effect>.Broadcast("StopBuff", buff_effect.SPEED_2X);
 
-        m_tank_controller_script.BaseSpeed = m_tank_controller_script.buffSpeed;
-        m_tank_controller_script.BaseRotation = m_tank_controller_script.buffRotation;
+        m_is_buff_speed = false;
+        m_tank_controller_script.BaseSpeed = m_tank_controller_script.buffSpeed / (m_is_debuff_ice ? 2 : 1);
+        m_tank_controller_script.BaseRotation = m_tank_controller_script.buffRotation / (m_is_debuff_ice ? 2 : 1);
     }
 
     IEnumerator Dollar_2x()
@@ -339,13 +351,15 @@ public class EffectSystem : MonoBehaviour {
 
     IEnumerator ShootingRate()
     {
+        m_is_buff_shooting_rate = true;
         m_gun_script.ShootingRate = 0.2f;
 
         Messenger<buff_effect, float>.Broadcast("StartBuff", buff_effect.SHOOTING_RATE, TIME_SHOOTING_RATE);
 
         yield return new WaitForSeconds(TIME_SHOOTING_RATE);
 
-        m_gun_script.ShootingRate = m_gun_script.buffShootingRate;
+        m_is_buff_shooting_rate = false;
+        m_gun_script.ShootingRate = m_is_debuff_acid ? 1 + m_gun_script.buffShootingRate * 2 : m_gun_script.buffShootingRate;
 
         Messenger<buff_effect>.Broadcast("StopBuff", buff_effect.SHOOTING_RATE);
     }
@@ -520,8 +534,8 @@ public class EffectSystem : MonoBehaviour {
             if (time >= TIME_ICE_DEBUFF)
             {
                 m_is_debuff_ice = false;
-                m_tank_controller_script.BaseSpeed = m_tank_controller_script.buffSpeed;
-                m_tank_controller_script.BaseRotation = m_tank_controller_script.buffRotation;
+                m_tank_controller_script.BaseSpeed = m_tank_controller_script.buffSpeed * (m_is_buff_speed ? 2 : 1);
+                m_tank_controller_script.BaseRotation = m_tank_controller_script.buffRotation * (m_is_buff_speed ? 2 : 1);
 
                 Messenger<Constants.TypeDamage>.Broadcast("StopDebuff", Constants.TypeDamage.ICE);
                 m_freezing.SetPlayFire(false);
@@ -549,7 +563,7 @@ public class EffectSystem : MonoBehaviour {
             if (time >= TIME_ACID_DEBUFF)
             {
                 m_is_debuff_acid = false;
-                m_gun_script.ShootingRate = m_gun_script.buffShootingRate;
+                m_gun_script.ShootingRate = m_is_buff_shooting_rate ? 0.2f : m_gun_script.buffShootingRate;
 
                 Messenger<Constants.TypeDamage>.Broadcast("StopDebuff", Constants.TypeDamage.ACID);
                 m_dissolve.SetPlayFire(false);

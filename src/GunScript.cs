@@ -42,7 +42,7 @@ public class GunScript : AbstractGunScript {
 			Singleton<SoundManager>.Instance.PlaySound(SoundShoot, Random.Range (0.5f, 1f));
 			// fire barel
 			GameObject L_obj = SimplePool.Spawn(Bullet, transform.position + transform.up*(transform.localScale.y*m_bounds_gun.extents.y + Bullet.transform.localScale.y*m_bound_bullet.extents.y), transform.rotation);
-			L_obj.transform.Rotate(new Vector3(0, 0, Random.Range(-2, 2)));
+			L_obj.transform.Rotate(new Vector3(0, 0, Random.Range(-2f, 2f)));
 			AbstractDamage L_dam = L_obj.transform.GetComponent<AbstractDamage>();
 			if(L_dam != null) {
 				L_dam.Damage = Damage;

@@ -41,7 +41,7 @@ public class RocketScript : AbstractDamage {
 	}
 
 	void OnDisable() {
-		StopCoroutine(FindTarget());
+		StopAllCoroutines();
 	}
 
 	void Start() {

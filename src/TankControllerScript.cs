@@ -79,7 +79,7 @@ public class TankControllerScript : MonoBehaviour
 
     private void OnDisable()
     {
-		StopCoroutine(FindEnemy());
+		StopAllCoroutines();
 		m_is_moved = false;
 		m_is_rotate = false;
     }

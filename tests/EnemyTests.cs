@@ -332,12 +332,15 @@ public class EnemyTests : GameTest
 
         es.BuffEffect(Buff.RESSIST_ALL_2X);
         Assert.Equal(60, ds.m_resist_fire);
+        Tick(1, 60);
         m_log.Clear();
         es.BuffEffect(Buff.RESSITS_ALL_80);
         Assert.Equal(new[] { "StopBuff RESSIST_ALL_2X", "StartBuff RESSITS_ALL_80 120" }, m_log);
         Assert.Equal(99, ds.m_resist_fire);
         Assert.Equal(80, ds.m_resist_ice);
-        Tick(1, EffectSystem.TIME_RESSIST);
+        Tick(1, 60);
+        Assert.Equal(99, ds.m_resist_fire);
+        Tick(1, 60);
         Assert.Equal(30, ds.m_resist_fire);
         Assert.Equal(0, ds.m_resist_ice);
 
