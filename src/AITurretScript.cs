@@ -55,7 +55,7 @@ public class AITurretScript : MonoBehaviour {
 	void OnDisable(){
 		m_turret_state = TurretSateEnum.FIND_TARGET;
 		if(m_test_camera_visible == null){
-			StopCoroutine(find_target(m_time_find_target));
+			StopAllCoroutines();
 		}
 		else{
 			m_test_camera_visible.DelegateStateVisibleChanged  -= state_visible_changed;

@@ -166,6 +166,7 @@ public class BossManager_1 : MonoBehaviour
 		if (m_is_burning)
 		{
 			StopAllCoroutines();
+			StartCoroutine(UpdateStateMove());
 			StartCoroutine(ToPlayerLaserAndMachinegunAndRocket());
 		}
 		else if (++m_curr_number_attak >= m_list_boss_attak.Count)

@@ -60,6 +60,7 @@ public class HealthStats : MonoBehaviour {
     {
         m_health = m_max_health;
         m_burning.SetPlayFire(false);
+        m_body_sprite_renderer.material.color = Color.white;
 
         if (m_ds)
         {

@@ -15,8 +15,8 @@ public class LaserGun : MonoBehaviour
 {
     public GameObject m_anim_explosion_prefab;
     /// <summary>
-    /// Pooled impact effect instance. It exists from Attak's spawn until LaserOff despawns it, and
-    /// it is moved to the beam's end every frame.
+    /// Pooled impact effect instance. It exists from Attak's spawn until LaserOff or the next
+    /// StartLaser despawns it, and it is moved to the beam's end every frame.
     /// </summary>
     private GameObject m_anim_explosion;
     public float m_max_distance_laser = 70.0f;
@@ -65,6 +65,11 @@ public class LaserGun : MonoBehaviour
         // StopAllCoroutines also kills a running LaserOff or BlinkFlash, so a call during the
         // fade-out restarts from Attak's first delay.
         StopAllCoroutines();
+        if (m_anim_explosion != null)
+        {
+            SimplePool.Despawn(m_anim_explosion);
+            m_anim_explosion = null;
+        }
         StartCoroutine(Attak());
     }
 

@@ -216,6 +216,7 @@ public class TankEnemyMoveToPoint : MonoBehaviour
 
                 m_state_move = StateMove.OBSTACLE_AVOIDANCE;
                 m_move_obstacle_avoidance = l_pos_rotation;
+                if (DelegateStateChanged != null) DelegateStateChanged.Invoke(m_state_move);
             }
             else
             {

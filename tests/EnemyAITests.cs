@@ -460,7 +460,8 @@ public class EnemyAITests : GameTest
     }
 
     // The boss waits for BossActivate, runs its attack list, and once burning (under 10% health) ends the
-    // running attack in the last phase: laser, machine guns and rockets together.
+    // running attack in the last phase: laser, machine guns and rockets together. Restarting the laser
+    // returns its impact effect.
     [Fact]
     public void Boss_AttackListThenRageWhenBurning()
     {
@@ -482,5 +483,8 @@ public class EnemyAITests : GameTest
         TickUntil(() => GameObject.Find("Rocket(Clone)") != null);
         Assert.True(laser.enabled);
         Assert.NotNull(GameObject.Find("Mg(Clone)"));
+        GameObject hit = GameObject.Find("LaserHit(Clone)");
+        boss.GetComponentInChildren<LaserGun>().StartLaser();
+        Assert.False(hit.activeSelf);
     }
 }

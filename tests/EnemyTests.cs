@@ -128,6 +128,7 @@ public class EnemyTests : GameTest
 
         Assert.Same(go, SimplePool.Spawn(template, Vector3.zero, Quaternion.identity));
         Assert.Equal(30, b.m_health);
+        Assert.True(body.color == Color.white);
         ds.Damage(10, TO.ENEMY);
         Assert.Equal(20, b.m_health);
     }
