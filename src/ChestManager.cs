@@ -102,10 +102,11 @@ public class ChestManager : MonoBehaviour
 	public void AchievementClick()
 	{
 		int money = 0;
+		int roll = UnityEngine.Random.Range(0,100);
 
-		if(UnityEngine.Random.Range(0,100) < 80)
+		if(roll < 80)
 			money = UnityEngine.Random.Range(50,250);
-		else if(UnityEngine.Random.Range(0,100) < 95)
+		else if(roll < 95)
 			money = UnityEngine.Random.Range(250,500);
 		else
 			money = UnityEngine.Random.Range(500,1000);

@@ -44,7 +44,7 @@ public class PanelGoVelmetorGames : MonoBehaviour
 
     public void ShowPanel()
     {
-       
+        this.StopAllCoroutines();
         StartCoroutine(ShowFade());
 
         m_panel.gameObject.SetActive(true);
@@ -86,7 +86,7 @@ public class PanelGoVelmetorGames : MonoBehaviour
     {
         m_img_fade.enabled = true;
         Color c_1 = m_img_fade.color;
-        c_1.a = 1;
+        c_1.a = 0.5f;
 
         Color c_2 = m_img_fade.color;
         c_2.a = 0;

@@ -20,6 +20,7 @@ public class Sparkles : MonoBehaviour
     void OnEnable()
     {
         m_animator.Play("empty");
+        StopCoroutine("PlayAnim");
         StartCoroutine("PlayAnim");
     }
 

@@ -9,6 +9,8 @@ public class TextBrifingManager : MonoBehaviour
 
 	private Callback m_callback;
 	private Callback m_callback_rewarded;
+	private Callback m_callback_panel;
+	private Coroutine m_text_coroutine;
 
 	private Text m_text_brifing;
 	private Image m_img_fade;
@@ -140,6 +142,7 @@ public class TextBrifingManager : MonoBehaviour
 	{
 		m_panel_text_brifing.text = ">> " + text + " <<";
 		m_panel_text_mission.text = "MISSION " + mission;
+		m_callback_panel = callback;
 
 		Time.timeScale = 0f;
 
@@ -161,6 +164,9 @@ public class TextBrifingManager : MonoBehaviour
 			m_panel.gameObject.SetActive(false);
 
 			Time.timeScale = 1f;
+
+			if (m_callback_panel != null)
+				m_callback_panel.Invoke();
 		}));
 	}
 
@@ -168,7 +174,8 @@ public class TextBrifingManager : MonoBehaviour
 	{
 		m_callback = callback;
 
-		StopAllCoroutines();
+		if (m_text_coroutine != null)
+			StopCoroutine(m_text_coroutine);
 
 		m_text_brifing.gameObject.SetActive(true);
 		m_text_brifing.transform.localPosition = m_start_position;
@@ -176,9 +183,9 @@ public class TextBrifingManager : MonoBehaviour
 
 		CheckRewardButton();
 
-		StartCoroutine(MoveText(m_start_position, new Vector3(0f, 0f, 0f), m_text_brifing.transform, () =>
+		m_text_coroutine = StartCoroutine(MoveText(m_start_position, new Vector3(0f, 0f, 0f), m_text_brifing.transform, () =>
 		{
-			StartCoroutine(Hide());
+			m_text_coroutine = StartCoroutine(Hide());
 		}));
 	}
 
@@ -189,7 +196,7 @@ public class TextBrifingManager : MonoBehaviour
 		if (m_callback != null)
 			m_callback.Invoke();
 
-		StartCoroutine(MoveText(new Vector3(0f, 0f, 0f), m_hide_position, m_text_brifing.transform, () =>
+		m_text_coroutine = StartCoroutine(MoveText(new Vector3(0f, 0f, 0f), m_hide_position, m_text_brifing.transform, () =>
 		{
 			m_text_brifing.gameObject.SetActive(false);
 		}));

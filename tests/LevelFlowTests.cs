@@ -62,7 +62,10 @@ public class LevelFlowTests : GameTest
         Assert.Equal(new[] { "MISSION 3", ">> Destroy the base <<", "Level: 3" }, new[] { Txt("PanelText/Panel/TextHeader"), Txt("PanelText/Panel/TextBriefing"), Txt("PanelPause/Panel/TextLevel") });
         Assert.Equal(0, Time.timeScale);
         Assert.Equal(new[] { unity_analytics.EventName.LEVEL_3 }, unity_analytics.Instance.events);
+        bool started = false;
+        Ui("PanelText").GetComponent<TextBrifingManager>().ShowPanel("Destroy the base", 3, () => started = Time.timeScale == 1);
         StartMission();
+        Assert.True(started);
         Assert.Equal(1, Time.timeScale);
         Assert.False(Shown("PanelText/Panel"));
 
@@ -79,7 +82,7 @@ public class LevelFlowTests : GameTest
         Assert.True(before == null);
         Assert.Equal("level_3", Scene);
 
-        StartMission();
+        Press("PanelText/Panel/ButtonStart");
         GameObject.Find("Building").SetActive(false);
         Tick();
         Assert.Equal(4, PlayerPrefs.GetInt("PROGRESSLEVEL"));
