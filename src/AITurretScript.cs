@@ -75,19 +75,19 @@ public class AITurretScript : MonoBehaviour {
 		if(m_target_player == null)
 			return;
 		
-		Vector3 m_position_player = m_target_player.transform.position;
+		Vector3 player_position = m_target_player.transform.position;
 		
-		float m_angle1 = Vector2.Angle(Vector2.up, m_position_player - m_turret.position);
-		float m_angle2 = Vector2.Angle(m_turret.up, m_position_player - m_turret.position);
+		float target_angle = Vector2.Angle(Vector2.up, player_position - m_turret.position);
+		float aim_error = Vector2.Angle(m_turret.up, player_position - m_turret.position);
 		
-		if(Mathf.Abs(m_angle2) > 0.5f){
+		if(Mathf.Abs(aim_error) > 0.5f){
 			m_turret.rotation = Quaternion.RotateTowards(
 									/*từ cái hiện tại*/m_turret.rotation,
-									/*tới 1 vector cho trước*/Quaternion.Euler(0, 0, (m_turret.position.x < m_position_player.x) ? -m_angle1 : m_angle1),
+									/*tới 1 vector cho trước*/Quaternion.Euler(0, 0, (m_turret.position.x < player_position.x) ? -target_angle : target_angle),
 									/*xoay tới 1 tốc độ cho trước*/m_RotateTurretSpeed * Time.deltaTime);
 		}
 		
-		if(Mathf.Abs(m_angle2) < 5){
+		if(Mathf.Abs(aim_error) < 5){
 			for(int i = 0; i < m_guns_script.Length; ++i){
 				m_guns_script[i].Shoot();
 			}
@@ -131,14 +131,14 @@ public class AITurretScript : MonoBehaviour {
 			float dis = Vector2.Distance(transform.position, p.transform.position);
 			//vùng radius bắn player
 			if(dis <= m_radius_find_player){
-				RaycastHit2D[] m_list_raycast = Physics2D.RaycastAll(transform.position, 
+				RaycastHit2D[] hits = Physics2D.RaycastAll(transform.position, 
 				                                                     (p.transform.position - transform.position).normalized,
 				                                                     m_radius_find_player,
 				                                                     layerMask
 				                                                     );
 				//bien kiem tra trên đường bắn có object nào khác không
-				bool m_is_can_attack = true;
-				foreach(RaycastHit2D r in m_list_raycast){
+				bool can_attack = true;
+				foreach(RaycastHit2D r in hits){
 					//nếu là trigger thì bỏ qua
 					if(r.collider.isTrigger){
 						continue;
@@ -148,12 +148,12 @@ public class AITurretScript : MonoBehaviour {
 						continue;
 					//nếu trúng vật thể khác, và vật thể đó gần hơn vật thể người chơi thì dừng 
 					if(r.transform.gameObject != p.gameObject && dis > r.distance){
-						m_is_can_attack = false;
+						can_attack = false;
 						break;
 					}
 				}
 				//tấn công người chơi
-				if(m_is_can_attack){
+				if(can_attack){
 					m_turret_state = TurretSateEnum.ATTACK_TARGET;
 					m_target_player = p;
 					m_time_find_target = m_buff_time_target + 3;
@@ -181,14 +181,14 @@ public class AITurretScript : MonoBehaviour {
 				continue;
 			}
 			float dis = Vector2.Distance(transform.position, p.transform.position);
-			RaycastHit2D[] m_list_raycast = Physics2D.RaycastAll(transform.position,
+			RaycastHit2D[] hits = Physics2D.RaycastAll(transform.position,
 			                                                     (p.transform.position - transform.position).normalized,
 			                                                     dis,
 			                                                     layerMask
 			                                                     );
 			//bien kiem tra trên đường bắn có object nào khác không
-			bool m_is_can_attack = true;
-			foreach(RaycastHit2D r in m_list_raycast){
+			bool can_attack = true;
+			foreach(RaycastHit2D r in hits){
 				//nếu là trigger thì bỏ qua
 				if(r.collider.isTrigger){
 					continue;
@@ -198,12 +198,12 @@ public class AITurretScript : MonoBehaviour {
 					continue;
 				//nếu trúng vật thể khác, và vật thể đó gần hơn vật thể người chơi thì dừng 
 				if(r.transform.gameObject != p.gameObject && dis > r.distance){
-					m_is_can_attack = false;
+					can_attack = false;
 					break;
 				}
 			}
 			//tấn công người chơi
-			if(m_is_can_attack){
+			if(can_attack){
 				m_turret_state = TurretSateEnum.ATTACK_TARGET;
 				m_target_player = p;
 				m_time_find_target = m_buff_time_target + 3;

@@ -16,19 +16,19 @@ public class BossContactPlayer : AbstractDamage
 
     void OnCollisionEnter2D(Collision2D coll)
     {
-        DamageScript pl = coll.gameObject.GetComponent<DamageScript>();
-        if (pl)
+        DamageScript damage_script = coll.gameObject.GetComponent<DamageScript>();
+        if (damage_script)
         {
-            float m_d = m_min_damage;
-            float m_s = Damage;
+            float min_damage = m_min_damage;
+            float max_damage = Damage;
 
             if (m_damage_object == Constants.TypeObjectDamage.ENEMY)
             {
-                m_d *= EffectSystem.ADD_DAMAGE;
-                m_s *= EffectSystem.ADD_DAMAGE;
+                min_damage *= EffectSystem.ADD_DAMAGE;
+                max_damage *= EffectSystem.ADD_DAMAGE;
             }
 
-            pl.Damage(Random.Range(m_d, m_s), m_damage_object,type_damage);
+            damage_script.Damage(Random.Range(min_damage, max_damage), m_damage_object,type_damage);
             CommonFunctions.ExplosionForceALL(ExplosionForce, transform.position, ExplosionRadius);
         }
     }

@@ -72,12 +72,12 @@ public class BossManager_1 : MonoBehaviour
 		m_move_to_point = GetComponent<TankEnemyMoveToPoint>();
 		m_move_to_point.DelegateStateChanged += slot_move_to_point;
 		m_stats_script = GetComponent<BossStatsScript>();
-		CircleCollider2D[] components = GetComponents<CircleCollider2D>();
-		foreach (CircleCollider2D circleCollider2D in components)
+		CircleCollider2D[] circle_colliders = GetComponents<CircleCollider2D>();
+		foreach (CircleCollider2D circle_collider in circle_colliders)
 		{
-			if (!circleCollider2D.isTrigger)
+			if (!circle_collider.isTrigger)
 			{
-				m_cc2d = circleCollider2D;
+				m_cc2d = circle_collider;
 				break;
 			}
 		}
@@ -110,12 +110,12 @@ public class BossManager_1 : MonoBehaviour
 
 	private void RandomStateMove()
 	{
-		int num = UnityEngine.Random.Range(0, 900);
-		if (num < 300)
+		int roll = UnityEngine.Random.Range(0, 900);
+		if (roll < 300)
 		{
 			m_state_boss_move = BossMove.STAND;
 		}
-		else if (num < 700)
+		else if (roll < 700)
 		{
 			m_state_boss_move = BossMove.RANDOM;
 		}
@@ -234,7 +234,7 @@ public class BossManager_1 : MonoBehaviour
 					angle *= -1f;
 				}
 				count_rocket--;
-				StartCoroutine(RotateToAngle(200, angle, (Callback)delegate
+				StartCoroutine(RotateToAngle(200, angle, delegate
 				{
 					block_fire = false;
 					if (dual_fire)
@@ -344,7 +344,7 @@ public class BossManager_1 : MonoBehaviour
 					angle *= -1f;
 				}
 				count_rocket--;
-				StartCoroutine(RotateToPlayer(200, (Callback)delegate
+				StartCoroutine(RotateToPlayer(200, delegate
 				{
 					shoot_gun = true;
 					if (count_rocket % 2 == 0)
@@ -483,10 +483,10 @@ public class BossManager_1 : MonoBehaviour
 		int layerMask = 1 << LayerMask.NameToLayer("Player");
 		while (true)
 		{
-			Collider2D collider2D = Physics2D.OverlapCircle(base.transform.position, 50f, layerMask);
-			if (collider2D != null)
+			Collider2D player_collider = Physics2D.OverlapCircle(base.transform.position, 50f, layerMask);
+			if (player_collider != null)
 			{
-				m_target_player = collider2D.gameObject.transform;
+				m_target_player = player_collider.gameObject.transform;
 				break;
 			}
 			yield return new WaitForSeconds(0.3f);
@@ -495,19 +495,19 @@ public class BossManager_1 : MonoBehaviour
 
 	private void move_to_random_point()
 	{
-		Vector3 vector = base.transform.position;
-		int num = 0;
-		num |= 1 << LayerMask.NameToLayer("Default");
-		num |= 1 << LayerMask.NameToLayer("Water");
-		num |= 1 << LayerMask.NameToLayer("ZoneBoss");
-		vector = new Vector3(base.transform.position.x + UnityEngine.Random.Range(-10, 10), base.transform.position.y + UnityEngine.Random.Range(-10, 10));
-		RaycastHit2D raycastHit2D = Physics2D.CircleCast(base.transform.position, m_cc2d.radius, (vector - base.transform.position).normalized, (vector - base.transform.position).magnitude, num);
-		if (raycastHit2D.collider != null)
+		Vector3 target_point;
+		int layer_mask = 0;
+		layer_mask |= 1 << LayerMask.NameToLayer("Default");
+		layer_mask |= 1 << LayerMask.NameToLayer("Water");
+		layer_mask |= 1 << LayerMask.NameToLayer("ZoneBoss");
+		target_point = new Vector3(base.transform.position.x + UnityEngine.Random.Range(-10, 10), base.transform.position.y + UnityEngine.Random.Range(-10, 10));
+		RaycastHit2D hit = Physics2D.CircleCast(base.transform.position, m_cc2d.radius, (target_point - base.transform.position).normalized, (target_point - base.transform.position).magnitude, layer_mask);
+		if (hit.collider != null)
 		{
 			return;
 		}
 		m_state_boss_move = BossMove.IDLE;
-		m_move_to_point.move_to_point(vector);
+		m_move_to_point.move_to_point(target_point);
 	}
 
 	private void move_to_player()
@@ -523,12 +523,12 @@ public class BossManager_1 : MonoBehaviour
 			return;
 		}
 		Vector3 position = m_target_player.position;
-		int num = 0;
-		num |= 1 << LayerMask.NameToLayer("Default");
-		num |= 1 << LayerMask.NameToLayer("Water");
-		num |= 1 << LayerMask.NameToLayer("ZoneBoss");
-		RaycastHit2D raycastHit2D = Physics2D.CircleCast(base.transform.position, m_cc2d.radius, (position - base.transform.position).normalized, (position - base.transform.position).magnitude, num);
-		if (raycastHit2D.collider != null)
+		int layer_mask = 0;
+		layer_mask |= 1 << LayerMask.NameToLayer("Default");
+		layer_mask |= 1 << LayerMask.NameToLayer("Water");
+		layer_mask |= 1 << LayerMask.NameToLayer("ZoneBoss");
+		RaycastHit2D hit = Physics2D.CircleCast(base.transform.position, m_cc2d.radius, (position - base.transform.position).normalized, (position - base.transform.position).magnitude, layer_mask);
+		if (hit.collider != null)
 		{
 			return;
 		}

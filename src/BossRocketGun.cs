@@ -34,26 +34,26 @@ public class BossRocketGun : MonoBehaviour
 		if (m_shoot_cooldown <= 0f)
 		{
 			m_shoot_cooldown = ShootingRate;
-			if ((bool)AnimFireShoot)
+			if (AnimFireShoot)
 			{
-				GameObject gameObject = SimplePool.Spawn(AnimFireShoot, base.transform.position, base.transform.rotation);
-				gameObject.transform.parent = base.transform;
+				GameObject fire_shoot = SimplePool.Spawn(AnimFireShoot, base.transform.position, base.transform.rotation);
+				fire_shoot.transform.parent = base.transform;
 			}
-			if ((bool)Bullet)
+			if (Bullet)
 			{
-				GameObject gameObject2 = SimplePool.Spawn(Bullet, base.transform.position, base.transform.rotation);
-				gameObject2.transform.Rotate(new Vector3(0f, 0f, UnityEngine.Random.Range(-2, 2)));
-				AbstractDamage component = gameObject2.transform.GetComponent<AbstractDamage>();
-				if (component != null)
+				GameObject bullet = SimplePool.Spawn(Bullet, base.transform.position, base.transform.rotation);
+				bullet.transform.Rotate(new Vector3(0f, 0f, UnityEngine.Random.Range(-2, 2)));
+				AbstractDamage bullet_damage = bullet.transform.GetComponent<AbstractDamage>();
+				if (bullet_damage != null)
 				{
-					component.Damage = Damage;
+					bullet_damage.Damage = Damage;
 				}
 			}
-			if ((bool)AnimExhaust)
+			if (AnimExhaust)
 			{
-				GameObject gameObject3 = SimplePool.Spawn(AnimExhaust, base.transform.position, base.transform.rotation);
-				gameObject3.transform.parent = base.transform;
-				gameObject3.transform.position = m_exhaust_position.position;
+				GameObject exhaust = SimplePool.Spawn(AnimExhaust, base.transform.position, base.transform.rotation);
+				exhaust.transform.parent = base.transform;
+				exhaust.transform.position = m_exhaust_position.position;
 			}
 		}
 	}

@@ -62,15 +62,15 @@ public class BossSmallTurret : MonoBehaviour
 		if (m_shoot_cooldown <= 0f)
 		{
 			m_shoot_cooldown = ShootingRate + UnityEngine.Random.Range(-0.02f, 0.02f);
-			if ((bool)AnimFireShoot)
+			if (AnimFireShoot)
 			{
-				GameObject gameObject = SimplePool.Spawn(AnimFireShoot, m_start_pos_bullet.position, base.transform.rotation);
-				gameObject.transform.parent = base.transform;
+				GameObject fire_shoot = SimplePool.Spawn(AnimFireShoot, m_start_pos_bullet.position, base.transform.rotation);
+				fire_shoot.transform.parent = base.transform;
 			}
-			if ((bool)Bullet)
+			if (Bullet)
 			{
-				GameObject gameObject2 = SimplePool.Spawn(Bullet, m_start_pos_bullet.position, base.transform.rotation);
-				gameObject2.transform.Rotate(new Vector3(0f, 0f, UnityEngine.Random.Range(-2, 2)));
+				GameObject bullet = SimplePool.Spawn(Bullet, m_start_pos_bullet.position, base.transform.rotation);
+				bullet.transform.Rotate(new Vector3(0f, 0f, UnityEngine.Random.Range(-2, 2)));
 			}
 		}
 	}

@@ -32,7 +32,7 @@ public class BossStatsScript : EnemyStatsScript
 		}
 		if (m_health <= 0f)
 		{
-			GameObject gameObject = SimplePool.Spawn(AnimExplosion, base.transform.position, base.transform.rotation);
+			SimplePool.Spawn(AnimExplosion, base.transform.position, base.transform.rotation);
 			base.transform.parent = null;
 			SimplePool.Despawn(base.gameObject);
 			Messenger.Broadcast("BossDestroy");

@@ -177,17 +177,17 @@ public class LaserGun : MonoBehaviour
         yield return new WaitForSeconds(0.1f);
         
         Vector2 point = new Vector2(0.0f, 0.0f);
-        GameObject obj = null;
+        GameObject hit_object = null;
 
         m_anim_explosion = SimplePool.Spawn(m_anim_explosion_prefab, transform.position, transform.rotation);
         // The beam is redrawn every frame, but this cooldown limits damage to one application per
         // 0.1 s, about ten per second.
-        float m_shoot_cooldown = 0.0f;
+        float shoot_cooldown = 0.0f;
         while (true)
         {
-            if (m_shoot_cooldown > 0)
+            if (shoot_cooldown > 0)
             {
-                m_shoot_cooldown -= Time.deltaTime;
+                shoot_cooldown -= Time.deltaTime;
             }
 
             RaycastHit2D[] hits;
@@ -198,7 +198,7 @@ public class LaserGun : MonoBehaviour
             // replace it. The loop keeps the nearest qualifying hit.
             float dist_object = 100;
             point = new Vector2(0.0f, 0.0f);
-            obj = null;
+            hit_object = null;
             foreach (RaycastHit2D hit in hits) 
             {
                 // Trigger colliders and the gun's own object are skipped, so the beam stops only
@@ -207,22 +207,22 @@ public class LaserGun : MonoBehaviour
                 if (dist_object > hit.distance) 
                 {
                     dist_object = hit.distance;
-                    obj = hit.transform.gameObject;
+                    hit_object = hit.transform.gameObject;
                     point = hit.point;
                 }
             }
 
-            if (obj != null) 
+            if (hit_object != null) 
             {
                 m_line_render.SetPosition(0, m_line_render.transform.position);
                 m_line_render.SetPosition(1, point);
                 m_anim_explosion.transform.position = point;
-                if (m_shoot_cooldown <= 0) 
+                if (shoot_cooldown <= 0) 
                 {
-                    m_shoot_cooldown = 0.1f;
+                    shoot_cooldown = 0.1f;
                     // Damage applies only when the hit object itself carries a DamageScript; other
                     // solid hits just block the beam.
-                    DamageScript damagescript = obj.transform.gameObject.GetComponent<DamageScript>();
+                    DamageScript damagescript = hit_object.transform.gameObject.GetComponent<DamageScript>();
                     if (damagescript) 
                     {
                         // Each tick deals a random amount between half and full m_damage. Example:
