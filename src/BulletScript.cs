@@ -73,8 +73,8 @@ public class BulletScript : AbstractDamage
         // Trigger colliders are ignored; only solid colliders stop the bullet.
         if (otherCollider.isTrigger)
             return;
-        var health = otherCollider.gameObject.GetComponent<DamageScript>();
-        if (health)
+        var damage_script = otherCollider.gameObject.GetComponent<DamageScript>();
+        if (damage_script)
         {
             float min_damage = m_min_damage;
             float max_damage = Damage;
@@ -88,7 +88,7 @@ public class BulletScript : AbstractDamage
                 min_damage *= EffectSystem.ADD_DAMAGE_2;
                 max_damage *= EffectSystem.ADD_DAMAGE_2;
             }
-            health.Damage(UnityEngine.Random.Range(min_damage, max_damage), m_damage_object, type_damage);
+            damage_script.Damage(UnityEngine.Random.Range(min_damage, max_damage), m_damage_object, type_damage);
         }
         destroy_bullet();
     }
@@ -114,7 +114,7 @@ public class BulletScript : AbstractDamage
         }
         if (AnimExplosion != null)
         {
-            GameObject explosion = SimplePool.Spawn(AnimExplosion, transform.position, transform.rotation);
+            SimplePool.Spawn(AnimExplosion, transform.position, transform.rotation);
         }
         SimplePool.Despawn(this.gameObject);
     }

@@ -77,10 +77,10 @@ public class DblGunScript : AbstractGunScript
             // Пуля
             GameObject bullet = SimplePool.Spawn(Bullet, transform.position + transform.up * ((transform.localScale.y * m_bounds_gun.extents.y) + (Bullet.transform.localScale.y * m_bound_bullet.extents.y)), transform.rotation);
             bullet.transform.position += transform.right * m_distance_between_gun;
-            AbstractDamage properties = bullet.transform.GetComponent<AbstractDamage>();
-            if (properties != null)
+            AbstractDamage bullet_damage = bullet.transform.GetComponent<AbstractDamage>();
+            if (bullet_damage != null)
             {
-                properties.Damage = m_damage;
+                bullet_damage.Damage = m_damage;
             }
 
             if (AnimExhaust)

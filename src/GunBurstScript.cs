@@ -90,17 +90,17 @@ public class GunBurstScript : AbstractGunScript
 
             if (AnimFireShoot)
             {
-                GameObject g1 = SimplePool.Spawn(AnimFireShoot, transform.position, transform.rotation);
-                g1.transform.parent = transform;
-                g1.transform.position += transform.up * ( transform.localScale.y * m_bounds_gun.extents.y + (AnimFireShoot.transform.localScale.y * m_bound_fire_shoot.extents.y));
+                GameObject fire_shoot = SimplePool.Spawn(AnimFireShoot, transform.position, transform.rotation);
+                fire_shoot.transform.parent = transform;
+                fire_shoot.transform.position += transform.up * ( transform.localScale.y * m_bounds_gun.extents.y + (AnimFireShoot.transform.localScale.y * m_bound_fire_shoot.extents.y));
             }
 
             // audio
             Singleton<SoundManager>.Instance.PlaySound(SoundShoot, UnityEngine.Random.Range(0.5f, 1.0f));
 
-            GameObject g = SimplePool.Spawn(Bullet, transform.position + transform.up * ( transform.localScale.y * m_bounds_gun.extents.y + (Bullet.transform.localScale.y * m_bound_bullet.extents.y) ), transform.rotation);
-            g.transform.Rotate(new Vector3(0, 0, UnityEngine.Random.Range(-5, 5)));
-            AbstractDamage bullet_damage = g.transform.GetComponent<AbstractDamage>();
+            GameObject bullet = SimplePool.Spawn(Bullet, transform.position + transform.up * ( transform.localScale.y * m_bounds_gun.extents.y + (Bullet.transform.localScale.y * m_bound_bullet.extents.y) ), transform.rotation);
+            bullet.transform.Rotate(new Vector3(0, 0, UnityEngine.Random.Range(-5, 5)));
+            AbstractDamage bullet_damage = bullet.transform.GetComponent<AbstractDamage>();
             if (bullet_damage != null)
             {
                 bullet_damage.Damage = Damage;
@@ -108,9 +108,9 @@ public class GunBurstScript : AbstractGunScript
 
             if (AnimExhaust)
             {
-                GameObject g1 = SimplePool.Spawn(AnimExhaust, transform.position, transform.rotation);
-                g1.transform.parent = transform;
-                g1.transform.position -= transform.up * ( transform.localScale.y * m_bounds_gun.extents.y + (AnimExhaust.transform.localScale.y * m_bound_exhaust.extents.y));
+                GameObject exhaust = SimplePool.Spawn(AnimExhaust, transform.position, transform.rotation);
+                exhaust.transform.parent = transform;
+                exhaust.transform.position -= transform.up * ( transform.localScale.y * m_bounds_gun.extents.y + (AnimExhaust.transform.localScale.y * m_bound_exhaust.extents.y));
             }
 
             curr_time += m_time_shoot;

@@ -25,14 +25,14 @@ public class LaserGunScript : AbstractGunScript {
 	public override void Shoot() {
 		if(m_shoot_cooldown <= 0) {
 			m_shoot_cooldown = ShootingRate;
-			GameObject L_tmp = SimplePool.Spawn(AnimFireShoot, transform.position, transform.rotation);
-			L_tmp.transform.parent = transform;
-			L_tmp.transform.position += transform.up*(transform.localScale.y*m_bounds_gun.extents.y + AnimFireShoot.transform.localScale.y*m_bound_fire_shoot.extents.y);
+			GameObject L_fire_shoot = SimplePool.Spawn(AnimFireShoot, transform.position, transform.rotation);
+			L_fire_shoot.transform.parent = transform;
+			L_fire_shoot.transform.position += transform.up*(transform.localScale.y*m_bounds_gun.extents.y + AnimFireShoot.transform.localScale.y*m_bound_fire_shoot.extents.y);
 			// sound
 			Singleton<SoundManager>.Instance.PlaySound(SoundShoot, Random.Range (0.5f, 1f));
 			// fire barel
-			GameObject L_obj = SimplePool.Spawn(Bullet, transform.position + transform.up*(transform.localScale.y*m_bounds_gun.extents.y), transform.rotation);
-			AbstractDamage L_dam = L_obj.transform.GetComponent<AbstractDamage>();
+			GameObject L_bullet = SimplePool.Spawn(Bullet, transform.position + transform.up*(transform.localScale.y*m_bounds_gun.extents.y), transform.rotation);
+			AbstractDamage L_dam = L_bullet.transform.GetComponent<AbstractDamage>();
 			if(L_dam != null) {
 				L_dam.Damage = Damage;
 			}

@@ -86,7 +86,7 @@ public class LaserScript : AbstractDamage {
 	}
 
 	void explosion(Vector3 pos, Quaternion rot) {
-		GameObject L_obj = SimplePool.Spawn(AnimExplosion, pos, rot);
+		SimplePool.Spawn(AnimExplosion, pos, rot);
 	}
 
 	void destroy_object() {

@@ -67,9 +67,9 @@ public class RocketScript : AbstractDamage {
 	void OnTriggerEnter2D(Collider2D otherCollider) {
 		if(otherCollider.isTrigger)
 			return;
-		DamageScript ds = otherCollider.gameObject.GetComponent<DamageScript>();
-		if(ds) {
-			ds.Damage(Random.Range(m_min_damage, Damage), m_damage_object, Constants.TypeDamage.PHYSICAL);
+		DamageScript damage_script = otherCollider.gameObject.GetComponent<DamageScript>();
+		if(damage_script) {
+			damage_script.Damage(Random.Range(m_min_damage, Damage), m_damage_object, Constants.TypeDamage.PHYSICAL);
 		}
 		destroy_bullet();
 	}
@@ -84,7 +84,7 @@ public class RocketScript : AbstractDamage {
 			}
 		}
 		Singleton<SoundManager>.Instance.PlaySound(SoundShoot, Random.Range (0.5f, 1f));
-		GameObject L_obj = SimplePool.Spawn(AnimExplosion, transform.position, transform.rotation);
+		SimplePool.Spawn(AnimExplosion, transform.position, transform.rotation);
 		SimplePool.Despawn(gameObject);
 	}
 	
@@ -102,7 +102,7 @@ public class RocketScript : AbstractDamage {
 			
 			Collider2D[] colls = Physics2D.OverlapAreaAll(point_a, point_b, layerMask);
 			float dist_object = 100.0f;
-			GameObject obj = null;
+			GameObject target = null;
 			
 			foreach(Collider2D coll in colls) {
 				if(coll.isTrigger || coll.transform.gameObject == gameObject) {
@@ -112,12 +112,12 @@ public class RocketScript : AbstractDamage {
 				float curr_dist = Vector3.Distance(coll.transform.position, transform.position);
 				if(dist_object > curr_dist) {
 					dist_object = curr_dist;
-					obj = coll.transform.gameObject;
+					target = coll.transform.gameObject;
 				}
 			}
 			
-			if(obj != null) {
-				m_target_transform = obj.transform;
+			if(target != null) {
+				m_target_transform = target.transform;
 				m_state = State.ATTACK_TARGET;
 				yield break;
 			}

@@ -204,8 +204,8 @@ public class TankControllerScript : MonoBehaviour
         {
             for (int i = 0; i < coll.Length; i++)
             {
-                GameObject temp_transform = coll[i].gameObject;
-                Vector3 normal_distance = (temp_transform.transform.position - transform.position).normalized;
+                GameObject enemy_object = coll[i].gameObject;
+                Vector3 normal_distance = (enemy_object.transform.position - transform.position).normalized;
                 Transform enemy_raycast = FindEnemyRayCastGet(normal_distance);
                 if (enemy_raycast != null)
                 {
@@ -235,13 +235,13 @@ public class TankControllerScript : MonoBehaviour
 
 	private bool FindEnemyRayCast(Vector3 direction)
     {
-        int maskEnemy = 1 << LayerMask.NameToLayer("Water");
-        maskEnemy = ~maskEnemy;
-        RaycastHit2D[] hit = Physics2D.RaycastAll(transform.position, direction, 10f, maskEnemy);
+        int layer_mask = 1 << LayerMask.NameToLayer("Water");
+        layer_mask = ~layer_mask;
+        RaycastHit2D[] hit = Physics2D.RaycastAll(transform.position, direction, 10f, layer_mask);
         Debug.DrawLine(transform.position, transform.position + direction * 10f, Color.green);
         float distance_wall = 100F;
         float distance_enemy = 1000F;
-        int waterMask = LayerMask.NameToLayer("Water");
+        int water_layer = LayerMask.NameToLayer("Water");
         Transform enemy_temp_target = null;
         foreach (RaycastHit2D arr_hit in hit)
         {
@@ -252,7 +252,7 @@ public class TankControllerScript : MonoBehaviour
             if (arr_hit.transform.gameObject == gameObject)
                 continue;
             // Торчки
-            if (arr_hit.transform.gameObject.layer == waterMask)
+            if (arr_hit.transform.gameObject.layer == water_layer)
                 continue;
             if (arr_hit.transform.tag == "Enemy")
             {
@@ -285,13 +285,13 @@ public class TankControllerScript : MonoBehaviour
 
     private Transform FindEnemyRayCastGet(Vector3 direction)
     {
-        int maskEnemy = 1 << LayerMask.NameToLayer("Water");
-        maskEnemy = ~maskEnemy;
-        RaycastHit2D[] hit = Physics2D.RaycastAll(transform.position, direction, 10f, maskEnemy);
+        int layer_mask = 1 << LayerMask.NameToLayer("Water");
+        layer_mask = ~layer_mask;
+        RaycastHit2D[] hit = Physics2D.RaycastAll(transform.position, direction, 10f, layer_mask);
         Debug.DrawLine(transform.position, transform.position + direction * 10f, Color.green);
         float distance_wall = 100F;
         float distance_enemy = 1000F;
-        int waterMask = LayerMask.NameToLayer("Water");
+        int water_layer = LayerMask.NameToLayer("Water");
         Transform enemy_temp_target = null;
         foreach (RaycastHit2D arr_hit in hit)
         {
@@ -302,7 +302,7 @@ public class TankControllerScript : MonoBehaviour
             if (arr_hit.transform.gameObject == gameObject)
                 continue;
             // Торчки
-            if (arr_hit.transform.gameObject.layer == waterMask)
+            if (arr_hit.transform.gameObject.layer == water_layer)
                 continue;
             if (arr_hit.transform.tag == "Enemy")
             {
