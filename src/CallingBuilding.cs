@@ -123,14 +123,14 @@ public class CallingBuilding : MonoBehaviour
 
         yield return new WaitForSeconds(0.5f);
 
-        GameObject go = SimplePool.Spawn(m_list_create_tank[Random.Range(0, m_list_create_tank.Count)], pos, transform.rotation);
+        GameObject tank = SimplePool.Spawn(m_list_create_tank[Random.Range(0, m_list_create_tank.Count)], pos, transform.rotation);
         // The childCount cap and the re-parenting in OnDisable both depend on this parent.
-        go.transform.parent = m_parent_tanks;
+        tank.transform.parent = m_parent_tanks;
 
-        TankEnemyAI m_tank_enemy_ai = go.transform.GetComponent<TankEnemyAI>();
-        if (m_tank_enemy_ai != null)
+        TankEnemyAI tank_enemy_ai = tank.transform.GetComponent<TankEnemyAI>();
+        if (tank_enemy_ai != null)
         {
-            m_tank_enemy_ai.set_state(m_state_tank);
+            tank_enemy_ai.set_state(m_state_tank);
         }
        
 

@@ -19,10 +19,10 @@ public class Effect : MonoBehaviour
 
         if (coll.gameObject.tag == "Player")
         {
-            EffectSystem pl = coll.gameObject.GetComponent<EffectSystem>();
-            if (pl != null)
+            EffectSystem effect_system = coll.gameObject.GetComponent<EffectSystem>();
+            if (effect_system != null)
             {
-                pl.BuffEffect(m_effect);
+                effect_system.BuffEffect(m_effect);
                 Singleton<SoundManager>.Instance.PlaySound(SoundMoney, Random.Range(0.5f, 1f));
                 destroy_object();
             }

@@ -84,16 +84,16 @@ public class EffectIconDraw : MonoBehaviour {
             return;
         }
         string str = buff_effect.ToString();
-        Sprite m_sprite;
-        m_map_sprite.TryGetValue(str, out m_sprite);
-        if (m_sprite == null) {
+        Sprite sprite;
+        m_map_sprite.TryGetValue(str, out sprite);
+        if (sprite == null) {
             return;
         }
 
         if (m_map_is_buff_effect[buff_effect] == true) {
             foreach (ConcreteEffectIcon concrete_effect_icon in list_concrete_effect_icon) {
                 if (concrete_effect_icon.m_name_effect == str) {
-                    concrete_effect_icon.m_image.sprite = m_sprite;
+                    concrete_effect_icon.m_image.sprite = sprite;
                     concrete_effect_icon.start_hide_icon(time);
                     return;
                 }                                                                                                                                 
@@ -103,7 +103,7 @@ public class EffectIconDraw : MonoBehaviour {
             foreach (ConcreteEffectIcon concrete_effect_icon in list_concrete_effect_icon) {
                 if (concrete_effect_icon.m_name_effect.Length == 0) {
                     concrete_effect_icon.m_name_effect = str;
-                    concrete_effect_icon.m_image.sprite = m_sprite;
+                    concrete_effect_icon.m_image.sprite = sprite;
                     concrete_effect_icon.start_hide_icon(time);  
                     return;
                 }
@@ -118,16 +118,16 @@ public class EffectIconDraw : MonoBehaviour {
             return;
         }
         string str = type_damage.ToString();
-        Sprite m_sprite;
-        m_map_sprite.TryGetValue(str, out m_sprite);
-        if (m_sprite == null) {
+        Sprite sprite;
+        m_map_sprite.TryGetValue(str, out sprite);
+        if (sprite == null) {
             return;
         }
 
         if (m_map_is_debuff_effect[type_damage] == true) {
             foreach (ConcreteEffectIcon concrete_effect_icon in list_concrete_effect_icon) {
                 if (concrete_effect_icon.m_name_effect == str) {
-                    concrete_effect_icon.m_image.sprite = m_sprite;
+                    concrete_effect_icon.m_image.sprite = sprite;
                     concrete_effect_icon.start_hide_icon(time);
                     return;
                 }
@@ -137,7 +137,7 @@ public class EffectIconDraw : MonoBehaviour {
             foreach (ConcreteEffectIcon concrete_effect_icon in list_concrete_effect_icon) {
                 if (concrete_effect_icon.m_name_effect.Length == 0) {
                     concrete_effect_icon.m_name_effect = str;
-                    concrete_effect_icon.m_image.sprite = m_sprite;
+                    concrete_effect_icon.m_image.sprite = sprite;
                     concrete_effect_icon.start_hide_icon(time);
                     return;
                 }

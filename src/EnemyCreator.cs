@@ -26,10 +26,10 @@ public class EnemyCreator : MonoBehaviour {
     TankEnemyAI m_tank_enemy_ai;
 
     private void find_level_object(){
-        var obj = GameObject.FindGameObjectsWithTag("Level");
-        if (obj.Length > 0)
+        var levels = GameObject.FindGameObjectsWithTag("Level");
+        if (levels.Length > 0)
         {
-            m_level = obj[0];
+            m_level = levels[0];
         }
 
         if (m_level != null)

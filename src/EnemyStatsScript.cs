@@ -86,7 +86,7 @@ public class EnemyStatsScript : MonoBehaviour
         {
             Singleton<SoundManager>.Instance.PlaySound("Expl7", Random.Range(0.5f, 1.0f));
 
-            GameObject a = SimplePool.Spawn(AnimExplosion, transform.position, transform.rotation);
+            SimplePool.Spawn(AnimExplosion, transform.position, transform.rotation);
             
             // set parent to null for object not moved with the vehicle
             transform.parent = null;

@@ -41,9 +41,9 @@ public class HangarBuilding : MonoBehaviour
         m_test_camera_bounds = transform.Find("TestCameraBounds").GetComponent<TestCameraBounds>();
     }
 
-    void StateChanged(TestCameraBounds.State s)
+    void StateChanged(TestCameraBounds.State state)
     {
-        switch (s)
+        switch (state)
         {
             case TestCameraBounds.State.ENTER: StopAllCoroutines(); StartCoroutine(CreateTank()); break;
             case TestCameraBounds.State.EXIT: StartCoroutine(StopCreateTank()); break;
@@ -117,13 +117,13 @@ public class HangarBuilding : MonoBehaviour
         // Gives the gate animation three seconds before the tank appears.
         yield return new WaitForSeconds(3f);
 
-        GameObject go = SimplePool.Spawn(m_list_create_tank[Random.Range(0, m_list_create_tank.Count)], m_position_create, transform.rotation);
-        go.transform.parent = m_parent_tanks;
+        GameObject tank = SimplePool.Spawn(m_list_create_tank[Random.Range(0, m_list_create_tank.Count)], m_position_create, transform.rotation);
+        tank.transform.parent = m_parent_tanks;
 
-        TankEnemyAI m_tank_enemy_ai = go.transform.GetComponent<TankEnemyAI>();
-        if (m_tank_enemy_ai != null)
+        TankEnemyAI tank_enemy_ai = tank.transform.GetComponent<TankEnemyAI>();
+        if (tank_enemy_ai != null)
         {
-            m_tank_enemy_ai.set_state(m_state_tank);
+            tank_enemy_ai.set_state(m_state_tank);
         }
 
         m_gate_animator.Play("GateClose");

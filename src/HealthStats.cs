@@ -131,13 +131,13 @@ public class HealthStats : MonoBehaviour {
             // Anim Explosion
             if (m_anim_explosion)
             {
-                var anim = SimplePool.Spawn(m_anim_explosion, transform.position, transform.rotation);
+                SimplePool.Spawn(m_anim_explosion, transform.position, transform.rotation);
             }
 
             // Crater
             if (m_crater != null)
             {
-                var crater = SimplePool.Spawn(m_crater, transform.position, transform.rotation);
+                SimplePool.Spawn(m_crater, transform.position, transform.rotation);
             }
 
             // The explosion animation and crater are spawned at the final position before the

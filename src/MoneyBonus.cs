@@ -15,11 +15,11 @@ public class MoneyBonus : AbstractBonus
 
     protected override void player_collision(PlayerStatsScript pl_script)
     {
-        int m = m_money;
-        m *= EffectSystem.ADD_DOLLAR_2X;
-        m *= MONEY_3X;
+        int money = m_money;
+        money *= EffectSystem.ADD_DOLLAR_2X;
+        money *= MONEY_3X;
         //добавляем монеты
-        Messenger<int>.Broadcast("pl1_mon", m);
+        Messenger<int>.Broadcast("pl1_mon", money);
         
         Singleton<SoundManager>.Instance.PlaySound(SoundMoney, Random.Range(0.5f, 1f));
 
@@ -29,11 +29,11 @@ public class MoneyBonus : AbstractBonus
     
     void destroy_object()
     {
-        int m = m_money;
-        m *= EffectSystem.ADD_DOLLAR_2X;
-        m *= MONEY_3X;
+        int money = m_money;
+        money *= EffectSystem.ADD_DOLLAR_2X;
+        money *= MONEY_3X;
         //сообщаем о монетах
-        Messenger<Vector3, string>.Broadcast("TxGL", transform.position, m.ToString());
+        Messenger<Vector3, string>.Broadcast("TxGL", transform.position, money.ToString());
         //destroy game object
         SimplePool.Despawn(gameObject);
     }

@@ -70,8 +70,8 @@ public class MoneyThrow : MonoBehaviour {
         {
             // A random point inside the unit circle scaled by the radius, so coins land within 1
             // unit by default.
-            Vector3 durability = Random.insideUnitCircle * m_radius_throw;
-            var obj = SimplePool.Spawn(PreloadMoney.Instance.GetPrefabMoney(name), transform.position + durability, transform.rotation);
+            Vector3 offset = Random.insideUnitCircle * m_radius_throw;
+            SimplePool.Spawn(PreloadMoney.Instance.GetPrefabMoney(name), transform.position + offset, transform.rotation);
         }
     }
 
@@ -79,6 +79,6 @@ public class MoneyThrow : MonoBehaviour {
     /// Touches PreloadMoney.Instance on wake, so the shared coin holder is obtained ahead of the
     /// first drop.
     /// </summary>
-    void Awake() { var tmp = PreloadMoney.Instance; }
+    void Awake() { _ = PreloadMoney.Instance; }
 
 }

@@ -86,10 +86,10 @@ public class MoveToPlayerState : MonoBehaviour
             if (distance > m_distance_stop + 0.2f)
             {
                 //проверяем есть ли препятствия
-                RaycastHit2D[] hit = Physics2D.RaycastAll(transform.position, (ps.transform.position - transform.position).normalized, m_radius_find_player);
+                RaycastHit2D[] hits = Physics2D.RaycastAll(transform.position, (ps.transform.position - transform.position).normalized, m_radius_find_player);
                 Debug.DrawLine(transform.position, (transform.position + (ps.transform.position - transform.position).normalized * m_radius_find_player), Color.green);
                 bool success = true;
-                foreach (var h in hit)
+                foreach (var h in hits)
                 {
                     Debug.DrawLine(transform.position, h.transform.position, Color.yellow);
 

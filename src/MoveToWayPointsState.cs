@@ -113,15 +113,15 @@ public class MoveToWayPointsState : MonoBehaviour
     void move_to_random_point()
     {
         Vector3 rand = transform.position;
-        int ignoreLayers = 0;
-        ignoreLayers |= 1 << LayerMask.NameToLayer("Default");
-        ignoreLayers |= 1 << LayerMask.NameToLayer("Water");
+        int layer_mask = 0;
+        layer_mask |= 1 << LayerMask.NameToLayer("Default");
+        layer_mask |= 1 << LayerMask.NameToLayer("Water");
 
         rand = new Vector3(transform.position.x + Random.Range(-5, 5), transform.position.y + Random.Range(-5, 5));
         
         random_pos = rand;
 
-        RaycastHit2D hit = Physics2D.CircleCast(transform.position, m_cc2d.radius, ((rand - transform.position).normalized), (rand - transform.position).magnitude, ignoreLayers);
+        RaycastHit2D hit = Physics2D.CircleCast(transform.position, m_cc2d.radius, ((rand - transform.position).normalized), (rand - transform.position).magnitude, layer_mask);
         if (hit.collider != null)
         {
             return;

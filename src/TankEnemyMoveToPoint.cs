@@ -182,8 +182,6 @@ public class TankEnemyMoveToPoint : MonoBehaviour
         is_coroutine_running = true;
         while(true)
         {
-            Vector2 steering_force = Vector2.zero;
-            
             // at the moment in front of the player
             RaycastHit2D[] hits = Physics2D.RaycastAll( transform.position, transform.up, m_distance_obstacle_avoidance + m_cc2d.radius);
             Debug.DrawLine(    transform.position + transform.up * m_cc2d.radius, transform.position + transform.up * (m_cc2d.radius + m_distance_obstacle_avoidance), Color.red);
@@ -198,8 +196,6 @@ public class TankEnemyMoveToPoint : MonoBehaviour
                 // are skipped; only the first other solid hit counts.
                 if ( !current_hit.collider.isTrigger && current_hit.transform != transform ) 
                 {
-                    steering_force += current_hit.normal;
-
                     is_collide = true;
                     break;
                 }

@@ -68,9 +68,9 @@ public class TrapBoss_1 : MonoBehaviour {
         pos, transform.rotation);
 
         tank.transform.parent = m_parent_tanks;
-        TankEnemyAI m_tank_enemy_ai = tank.transform.GetComponent<TankEnemyAI>();
-        if (m_tank_enemy_ai != null) {
-            m_tank_enemy_ai.set_state(m_state_tank);
+        TankEnemyAI tank_enemy_ai = tank.transform.GetComponent<TankEnemyAI>();
+        if (tank_enemy_ai != null) {
+            tank_enemy_ai.set_state(m_state_tank);
         }
 
         if (teleport != null) {

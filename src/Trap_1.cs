@@ -75,9 +75,9 @@ public class Trap_1 : MonoBehaviour {
         GameObject tank = SimplePool.Spawn(m_list_create_tank[Random.Range(0, m_list_create_tank.Count)],
         pos, transform.rotation);
         tank.transform.parent = m_parent_tanks;
-        TankEnemyAI m_tank_enemy_ai = tank.transform.GetComponent<TankEnemyAI>();
-        if (m_tank_enemy_ai != null) {
-            m_tank_enemy_ai.set_state(m_state_tank);
+        TankEnemyAI tank_enemy_ai = tank.transform.GetComponent<TankEnemyAI>();
+        if (tank_enemy_ai != null) {
+            tank_enemy_ai.set_state(m_state_tank);
         }
 
         m_teleport_animator.Play("Teleport_close");
