@@ -47,7 +47,7 @@ public class ManagerTextRender : MonoBehaviour {
 
     public void add_normal_text(Vector3 pos, string text)
     {
-        set_pos_y(ref pos);
+        shift_pos_x(ref pos);
 
         // Labels take the manager's rotation, not the sender's.
         var obj = SimplePool.Spawn(m_text.gameObject, pos, transform.rotation);
@@ -58,7 +58,7 @@ public class ManagerTextRender : MonoBehaviour {
 
     public void add_red_text(Vector3 pos, string text)
     {
-        set_pos_y(ref pos);
+        shift_pos_x(ref pos);
 
         var obj = SimplePool.Spawn(m_text.gameObject, pos, transform.rotation);
         var text_mesh = obj.transform.GetComponent<Text>();
@@ -67,7 +67,7 @@ public class ManagerTextRender : MonoBehaviour {
     }
     public void add_green_text(Vector3 pos, string text)
     {
-        set_pos_y(ref pos);
+        shift_pos_x(ref pos);
 
         var obj = SimplePool.Spawn(m_text.gameObject, pos, transform.rotation);
         var text_mesh = obj.transform.GetComponent<Text>();
@@ -77,7 +77,7 @@ public class ManagerTextRender : MonoBehaviour {
 
     public void add_gold_text(Vector3 pos, string text)
     {
-        set_pos_y(ref pos);
+        shift_pos_x(ref pos);
 
         var obj = SimplePool.Spawn(m_text.gameObject, pos, transform.rotation);
         var text_mesh = obj.transform.GetComponent<Text>();
@@ -86,7 +86,7 @@ public class ManagerTextRender : MonoBehaviour {
         text_mesh.color = new Color(255.0f / 255.0f, 243.0f / 255.0f, 0 / 255.0f);
     }
 
-    void set_pos_y(ref Vector3 pos)
+    void shift_pos_x(ref Vector3 pos)
     {
         // Integer Random.Range excludes its upper bound, so the offset is -3..2 divided by 5,
         // which is -0.6 to 0.4 units, along x only.

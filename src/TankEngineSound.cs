@@ -8,14 +8,14 @@ public class TankEngineSound : MonoBehaviour {
 	private float m_current_speed;
 	private float m_pitch;
 	
-    private bool m_sound_volume = true;
+    private bool m_is_sound_on = true;
 	
 	// Use this for initialization
 	private void Awake () {
 		m_rb2d = transform.GetComponent<Rigidbody2D>();
         if ((PlayerPrefs.HasKey("SOUND_ON")) && (PlayerPrefs.GetInt("SOUND_ON") == 0))
         {
-            m_sound_volume = false;
+            m_is_sound_on = false;
         }
 
 
@@ -23,14 +23,14 @@ public class TankEngineSound : MonoBehaviour {
         AudioClip clip = Resources.Load<AudioClip>(sound_name);
         if (clip == null)
         {
-            m_sound_volume = false;
+            m_is_sound_on = false;
             return;
         }
 
         m_sound = this.gameObject.AddComponent<AudioSource>();
         m_sound.playOnAwake = false;
         m_sound.loop = true;
-        if (m_sound_volume)
+        if (m_is_sound_on)
         {
             m_sound.volume = 0.4f;
         }
@@ -43,7 +43,7 @@ public class TankEngineSound : MonoBehaviour {
 	
 	private void Start()
     {
-        if (m_sound_volume && m_sound != null)
+        if (m_is_sound_on && m_sound != null)
         {
             m_sound.volume = 0.4f;
             m_sound.Play();
@@ -52,7 +52,7 @@ public class TankEngineSound : MonoBehaviour {
 
     private void OnEnable()
     {
-        if (m_sound_volume && m_sound != null)
+        if (m_is_sound_on && m_sound != null)
         {
             m_sound.volume = 0.4f;
             m_sound.Play();
@@ -61,7 +61,7 @@ public class TankEngineSound : MonoBehaviour {
 
     private void OnDisable()
     {
-        if (m_sound_volume && m_sound != null)
+        if (m_is_sound_on && m_sound != null)
         {
             m_sound.volume = 0f;
         }
@@ -70,7 +70,7 @@ public class TankEngineSound : MonoBehaviour {
     // Update is called once per frame
     private void Update ()
     {
-        if (m_sound_volume && m_sound != null)
+        if (m_is_sound_on && m_sound != null)
         {
             m_current_speed = m_rb2d.velocity.magnitude;
             if (m_current_speed > 2.1f)

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public class TextHide : MonoBehaviour {
 
     private bool m_is_hide = false;
-    private Vector3 m_begin_pos;
+    private Vector3 m_target_pos;
 
     float m_distance = 1; // метр
     float m_move_speed = 2; // в сек
@@ -30,10 +30,10 @@ public class TextHide : MonoBehaviour {
         {
             // Each frame covers m_move_speed times deltaTime of the remaining gap, so the motion
             // eases out; at 60 fps that is about 3.3% per frame.
-            Vector3 pos = Vector3.Lerp(transform.position, m_begin_pos, m_move_speed * Time.deltaTime);
+            Vector3 pos = Vector3.Lerp(transform.position, m_target_pos, m_move_speed * Time.deltaTime);
             transform.position = pos;
 
-            if (Vector3.Distance(transform.position, m_begin_pos) < 0.1)
+            if (Vector3.Distance(transform.position, m_target_pos) < 0.1)
             {
                 destroy_object();
             }
@@ -42,7 +42,7 @@ public class TextHide : MonoBehaviour {
 
     public void Hide() {
         m_is_hide = true;
-        m_begin_pos = transform.position + transform.up * m_distance;
+        m_target_pos = transform.position + transform.up * m_distance;
     }
 
     void destroy_object()
