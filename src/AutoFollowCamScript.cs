@@ -111,7 +111,7 @@ public class AutoFollowCamScript : MonoBehaviour {
         // is rounded to a multiple of five: 62 has remainder 2 and drops to 60, 63 rises to 65.
         // Example: a screen height of 1080 at 60 pixels per unit gives an orthographic size of
         // 540/60 = 9.
-        float cameraMapRatio_normalscreenheight = (float)Camera.main.orthographicSize / ((float)Screen.height / 2);
+        float cameraMapRatio_normalscreenheight = Camera.main.orthographicSize / ((float)Screen.height / 2);
         float cameraMapRatio_magnify = 1.0f / cameraMapRatio_normalscreenheight;
         int cameraMapRatio_magnify_int = (int)cameraMapRatio_magnify;
         int remain = cameraMapRatio_magnify_int % 5;
@@ -126,7 +126,7 @@ public class AutoFollowCamScript : MonoBehaviour {
                 cameraMapRatio_magnify_int = cameraMapRatio_magnify_int + (5 - remain);
             }
         }
-        cameraMapRatio_magnify = (float)1.0f / cameraMapRatio_magnify_int;
+        cameraMapRatio_magnify = 1.0f / cameraMapRatio_magnify_int;
         Camera.main.orthographicSize = (Screen.height / 2f) * cameraMapRatio_magnify;
 
         // Init runs after the resize, so the view extents it measures match the new size.

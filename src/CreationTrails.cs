@@ -13,8 +13,7 @@ public class CreationTrails : MonoBehaviour
 	private void Start ()
     {
 		if(transform.parent.tag != "Player"){
-			CreationTrails ct = transform.GetComponent<CreationTrails>();
-			ct.enabled = false;
+			transform.GetComponent<CreationTrails>().enabled = false;
 		}
 		m_current_distance = Distance;
 

@@ -31,9 +31,9 @@ public class FadeImage : MonoBehaviour
     public void Black()
     {
         m_image.enabled = true;
-        Color tem = m_image.color;
-        tem.a = 1;
-        m_image.color = tem;
+        Color color = m_image.color;
+        color.a = 1;
+        m_image.color = color;
     }
 
     public void SetFade(bool value)
@@ -46,9 +46,9 @@ public class FadeImage : MonoBehaviour
             StartCoroutine("HideImage");
     }
 
-    public void SetFade(bool value, CallBack c)
+    public void SetFade(bool value, CallBack callback)
     {
-        m_callback = c;
+        m_callback = callback;
         StopAllCoroutines();
         if (value)
             StartCoroutine("ShowImage");

@@ -31,8 +31,8 @@ public class LayerAnimation : MonoBehaviour {
         layer_list.Add(GameObject.FindGameObjectsWithTag("anim_2"));
         layer_list.Add(GameObject.FindGameObjectsWithTag("anim_3"));
 
-        foreach (GameObject[] array in layer_list) {
-            foreach (GameObject object_in_array in array) {
+        foreach (GameObject[] layer in layer_list) {
+            foreach (GameObject object_in_array in layer) {
                 object_in_array.SetActive(false);
             }
         }

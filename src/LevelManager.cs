@@ -27,10 +27,10 @@ public class LevelManager : MonoBehaviour
         m_text_brifing_manager = transform.Find("Canvas/PanelText").GetComponent<TextBrifingManager>();
         m_panel_ad = transform.Find("Canvas/PanelAdvertising").GetComponent<PanelAd>();
 
-        GameObject tem = GameObject.Find("Level");
-        if (tem != null)
+        GameObject level = GameObject.Find("Level");
+        if (level != null)
         {
-            m_main_target_level = tem.GetComponent<MainTargetLevel>();
+            m_main_target_level = level.GetComponent<MainTargetLevel>();
         }
 
         m_panel_pause.OnClickBack += LoadGameOver;

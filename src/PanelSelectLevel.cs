@@ -73,16 +73,16 @@ public class PanelSelectLevel : MonoBehaviour
 
     public bool isActivePanel()
     {
-        bool a = false;
+        bool is_active = false;
         foreach(var el in m_worlds)
         {
             if (el.gameObject.activeSelf)
             {
-                a = true;
+                is_active = true;
                 break;
             }
         }
-        return a;
+        return is_active;
     }
 
     public void ShowPanel()

@@ -83,8 +83,8 @@ public class PanelSettings : AbstractPanel
              if (OnPressButtonGDPR != null) { OnPressButtonGDPR(); }
          });
 
-         int progress = PlayerPrefs.GetInt("GameStart", 0);
-         if (progress <= 1)
+         int game_start = PlayerPrefs.GetInt("GameStart", 0);
+         if (game_start <= 1)
          {
              m_button_code.interactable = false;
          }

@@ -19,10 +19,10 @@ public class PlayerCreator : MonoBehaviour {
     // Use this for initialization
     void Awake()
     {
-        var obj = GameObject.FindGameObjectsWithTag("Level");
-        if (obj.Length > 0)
+        var levels = GameObject.FindGameObjectsWithTag("Level");
+        if (levels.Length > 0)
         {
-            m_level = obj[0];
+            m_level = levels[0];
         }
 
         // Same key that SaveLoadManager writes for Type.TANK_SELECTED, since that class stores
@@ -53,7 +53,7 @@ public class PlayerCreator : MonoBehaviour {
     void create_tank(int number_tank)
     {
         // The number picks the prefab by name: tank 2 loads Prefabs/Tank/Player/Tank_2.
-        m_player_tank = (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Tank/Player/Tank_" + number_tank.ToString()));
+        m_player_tank = Instantiate(Resources.Load<GameObject>("Prefabs/Tank/Player/Tank_" + number_tank.ToString()));
     }
 
     void update_transform()

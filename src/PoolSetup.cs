@@ -33,15 +33,15 @@ public class PoolSetup : MonoBehaviour {
 
     void create_game_object(string name_obj, int count)
     {
-        GameObject obj = Resources.Load<GameObject>("Prefabs/" + name_obj);
-        if (obj == null)
+        GameObject prefab = Resources.Load<GameObject>("Prefabs/" + name_obj);
+        if (prefab == null)
             return;
-        SimplePool.Preload(obj, count);
+        SimplePool.Preload(prefab, count);
         // The entry is keyed by the prefab's own name, not by the resource path.
         pools.Add(new PoolPart
         {
-            m_name = obj.name,
-            m_prefab = obj,
+            m_name = prefab.name,
+            m_prefab = prefab,
             m_count = count
         });
     }

@@ -43,7 +43,7 @@ public class TankPropertyJson : Singleton<TankPropertyJson>
             for (int t = 0, count = col_count; t < count; t++)
             {
                 property.m_type = json_node[i]["Type"].AsInt;
-                property.m_name = (string)json_node[i]["Name"];
+                property.m_name = json_node[i]["Name"];
 
                 property.m_health = json_node[i]["Health"].AsInt;
                 property.m_armor = json_node[i]["Armor"].AsInt;
@@ -61,8 +61,7 @@ public class TankPropertyJson : Singleton<TankPropertyJson>
 
                 property.m_hide = json_node[i]["Hide"].AsInt;
 
-                Sprite avatar = Resources.Load<Sprite>("Sprites/TankShop/" + (string)json_node[i]["Avatar"]);
-                property.m_avatar = avatar;
+                property.m_avatar = Resources.Load<Sprite>("Sprites/TankShop/" + (string)json_node[i]["Avatar"]);
             }
             m_data[property.m_type] = property;
         }

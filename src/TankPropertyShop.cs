@@ -84,8 +84,8 @@ public class TankPropertyShop : TankProperty
     }
 	
 	public int getReload(){
-		float temp = m_reload / 8f;
-		return (int)(m_reload-temp*m_buy_reload);
+		float reload_step = m_reload / 8f;
+		return (int)(m_reload-reload_step*m_buy_reload);
 	}
 	
 	public int getPriceHP(){

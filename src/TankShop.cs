@@ -268,9 +268,7 @@ public class TankShop : MonoBehaviour
     /// </summary>
     void Start()
     {
-        param_tank a_param_tank = null;
-        a_param_tank = m_param_tanks[int_to_type_tank(m_tank_selected)];
-        m_curr_param_tank = a_param_tank;
+        m_curr_param_tank = m_param_tanks[int_to_type_tank(m_tank_selected)];
 
         update_all_ui();
     }

@@ -16,8 +16,8 @@ public class TiledMapStates : MonoBehaviour
             int height = m_tiled_map.MapHeightInPixels;
             int width = m_tiled_map.MapWidthInPixels;
 
-            m_heigth_map = (float)height * m_tiled_map.transform.localScale.y * m_tiled_map.ExportScale;
-            m_width_map = (float)width * m_tiled_map.transform.localScale.x * m_tiled_map.ExportScale;
+            m_heigth_map = height * m_tiled_map.transform.localScale.y * m_tiled_map.ExportScale;
+            m_width_map = width * m_tiled_map.transform.localScale.x * m_tiled_map.ExportScale;
 
             m_position_map = m_tiled_map.transform.position;
 

@@ -20,11 +20,11 @@ public class ToLevelObject : MonoBehaviour {
         if (gos.Length > 0)
         {
             // level -> object
-            Transform tp = gos[0].transform.Find(m_name_object);
-            if (tp != null)
+            Transform new_parent = gos[0].transform.Find(m_name_object);
+            if (new_parent != null)
             {
                 // childs
-                transform.parent = tp;
+                transform.parent = new_parent;
             }
         }
     }

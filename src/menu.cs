@@ -46,7 +46,7 @@ public class menu : MonoBehaviour
 			m_panel_iap.ShowPanel();
 		});
 
-		Appodeal_manager appodeal_manager = Singleton<Appodeal_manager>.Instance;
+		_ = Singleton<Appodeal_manager>.Instance;
 	}
 
 	void OnEnable()
