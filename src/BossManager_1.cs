@@ -412,7 +412,7 @@ public class BossManager_1 : MonoBehaviour
 		while (true)
 		{
 			Vector3 lookDirection = m_target_player.position - m_turret.position;
-			float z = Mathf.Atan2(lookDirection.y, lookDirection.x) * 57.29578f;
+			float z = Mathf.Atan2(lookDirection.y, lookDirection.x) * Mathf.Rad2Deg;
 			Quaternion to = Quaternion.AngleAxis(z - 90f, Vector3.forward);
 			m_turret.rotation = Quaternion.RotateTowards(m_turret.rotation, to, speed_rot * Time.deltaTime);
 			yield return null;
@@ -424,7 +424,7 @@ public class BossManager_1 : MonoBehaviour
 		while (true)
 		{
 			Vector3 lookDirection = m_target_player.position - m_turret.position;
-			float z = Mathf.Atan2(lookDirection.y, lookDirection.x) * 57.29578f;
+			float z = Mathf.Atan2(lookDirection.y, lookDirection.x) * Mathf.Rad2Deg;
 			Quaternion to = Quaternion.AngleAxis(z - 90f, Vector3.forward);
 			m_turret.rotation = Quaternion.RotateTowards(m_turret.rotation, to, speed_rot * Time.deltaTime);
 			float angle_check = Vector2.Angle(m_turret.up, lookDirection);

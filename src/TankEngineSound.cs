@@ -77,7 +77,7 @@ public class TankEngineSound : MonoBehaviour {
             {
                 m_current_speed = 2.1f;
             }
-            m_pitch = (0.53999998f * m_current_speed / 2.1f + 0.5f);
+            m_pitch = 0.54f * m_current_speed / 2.1f + 0.5f;
             m_sound.pitch = m_pitch;
         }
     }
