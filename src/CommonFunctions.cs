@@ -30,7 +30,7 @@ public static class CommonFunctions
                     continue;
 
                 // explosion direction and power modify
-                Vector2 dir = (Vector2)(collider.transform.position - explosionPosition);
+                Vector2 dir = collider.transform.position - explosionPosition;
                 // Distance is measured from the collider's transform, not from its closest point.
                 // A large body whose centre lies outside the radius can still be caught, and its
                 // wearoff is then clamped to 0.
@@ -74,7 +74,7 @@ public static class CommonFunctions
             Rigidbody2D rig = collider.GetComponent<Rigidbody2D>();
             if (rig != null)
             {
-                Vector2 dir = (Vector2)(rig.transform.position - explosionPosition);
+                Vector2 dir = rig.transform.position - explosionPosition;
                 float wearoff = 1 - (dir.magnitude / explosionRadius);
                 if (wearoff <= 0.0f)
                     wearoff = 0.0f;
@@ -89,7 +89,7 @@ public static class CommonFunctions
     {
         // A body exactly at the centre has a zero direction, and normalizing it gives zero, so it
         // receives no push.
-        Vector2 dir = (Vector2)(body.transform.position - explosionPosition);
+        Vector2 dir = body.transform.position - explosionPosition;
         // Same falloff as the area helpers, so a body beyond the radius gets no force.
         float wearoff = 1 - (dir.magnitude / explosionRadius);
         if (wearoff <= 0.0f)
@@ -101,18 +101,18 @@ public static class CommonFunctions
     // Apply a force to a rigidbody 2D that simulates explosion effects.
     public static void AddExplosionForce(Rigidbody2D body, float explosionForce, Vector3 explosionPosition, float explosionRadius, float upliftModifier)
     {
-        Vector2 dir = (Vector2)(body.transform.position - explosionPosition);
+        Vector2 dir = body.transform.position - explosionPosition;
         float wearoff = 1 - (dir.magnitude / explosionRadius);
         if (wearoff <= 0.0f)
             wearoff = 0.0f;
 
-        Vector3 baseForce = (Vector3)(dir.normalized * explosionForce * wearoff);
+        Vector3 baseForce = dir.normalized * explosionForce * wearoff;
         body.AddForce(baseForce);
 
         // The uplift does not depend on the body's distance: upliftModifier 1 with radius 4 adds
         // 0.75 of the force straight up.
         float upliftWearoff = 1 - (upliftModifier / explosionRadius);
-        Vector3 upliftForce = (Vector3)(Vector2.up * explosionForce * upliftWearoff);
+        Vector3 upliftForce = Vector2.up * explosionForce * upliftWearoff;
         body.AddForce(upliftForce);
     }
 }
